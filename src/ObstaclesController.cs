@@ -245,9 +245,9 @@ public class ObstaclesController : MonoBehaviour
                     InstantiateObstacle(prefab, i, size);
                 }
                 lastObstacleType = obstacleType;
-                // Moves past every slot this obstacle covers; the loop's own i++ then adds one
-                // more, so the next index skips a slot.
-                i += size;
+                // Moves to the last slot this obstacle covers; the loop's own i++ then reaches the
+                // first slot not covered.
+                i += size - 1;
             }
         }
 
