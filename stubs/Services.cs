@@ -83,7 +83,7 @@ namespace UnityEngine.SceneManagement
         {
             Engine.Clear();
             activeIndex = sceneBuildIndex;
-            Host.SceneBuilder?.Invoke(sceneBuildIndex);
+            Host.Load(() => Host.SceneBuilder(sceneBuildIndex));
         }
     }
 }

@@ -52,6 +52,11 @@ namespace UnityEngine
             transform.gameObject = this;
             this.components.Add(transform);
             Engine.objects.Add(this);
+            if (Engine.loading != null)
+            {
+                isPrefab = true;
+                Engine.loading.Add(this);
+            }
             foreach (Type type in components)
             {
                 if (type != typeof(RectTransform)) AddComponent(type);
