@@ -46,6 +46,9 @@ public class ShapeInteractionController : MonoBehaviour
                     case ObstacleType.WALL_LIGHT_SPEED:
                         shapeController.TouchWallLightSpeed();
                         break;
+                    case ObstacleType.INVERTER:
+                        shapeController.Invert();
+                        break;
                 }
 
                 if (disableRestMetamorphers)

@@ -113,16 +113,18 @@ public class ObstacleTests : SceneTest
     }
 
     [Fact]
-    public void ShapeJumpsPassesItsWallAndFailsOnAnother()
+    public void ShapeJumpsPassesItsWallInvertsAndFailsOnAnother()
     {
         var scene = Scene();
-        var row = Row(new GameObject("Row"), scene.wallPrefabs[Shape.CUBE], scene.wallPrefabs[Shape.SPHERE], scene.metamorpherPrefab);
+        var row = Row(new GameObject("Row"), scene.wallPrefabs[Shape.CUBE], scene.wallPrefabs[Shape.SPHERE], scene.metamorpherPrefab,
+            scene.obstaclesPrefab.GetComponent<ObstaclesController>().inverterPrefab);
         var jumper = Host.Child(row[0].transform, "Jumper", typeof(BoxCollider));
         jumper.tag = "Jumper";
         var done = new GameObject("Done", typeof(BoxCollider)) { tag = "ObstacleDone" };
         Host.Frame();
         var jumps = Listen<int>(ShapeController.Identifier + ShapeController.Event.JUMP);
         var fails = Listen<int>(PlayerController.Identifier + PlayerController.Event.FAIL);
+        var inverts = Listen<int>(ObstacleController.Identifier + ObstacleController.Event.INVERT);
         int failed = 0, passed = 0;
         Respond(scene.playerFail, () => failed++);
         Respond(scene.doneObstacle, () => passed++);
@@ -136,9 +138,11 @@ public class ObstacleTests : SceneTest
 
         scene.Touch(row[0]);
         scene.ShapeObject.SendMessage("OnTriggerEnter", done.GetComponent<Collider>());
-        Assert.Equal(new[] { false, true, false }, row.Select(o => o.GetComponent<Collider>().enabled));
+        Assert.Equal(new[] { false, true, false, true }, row.Select(o => o.GetComponent<Collider>().enabled));
         Assert.False(jumper.GetComponent<Collider>().enabled);
         Assert.Equal((0, 1, false), (fails.Count, passed, animator.GetBool("fail")));
+        scene.Touch(row[3]);
+        Assert.Single(inverts);
 
         scene.Touch(row[1]);
         Assert.Equal((1, 1, true), (fails.Count, failed, animator.GetBool("fail")));
