@@ -19,14 +19,14 @@ public class ContinueTests : SceneTest
     bool Failed => s.PlayerController.CurrentAnimator.GetBool("fail");
     int Groups => s.spawner.transform.childCount;
 
-    public static void On(GameObject o, GameEvent e, params UnityAction[] responses)
+    internal static void On(GameObject o, GameEvent e, params UnityAction[] responses)
     {
         var l = o.AddComponent<GameEventListener>();
         l.Event = e;
         foreach (var r in responses) l.AddListenerResponse(r);
     }
 
-    public static void Set(object o, params (string, object)[] fields)
+    internal static void Set(object o, params (string, object)[] fields)
     {
         foreach (var (f, v) in fields) Host.Set(o, f, v);
     }

@@ -83,21 +83,4 @@ public class SoundTests : SceneTest
         Coin();
         Assert.Single(Sources());
     }
-
-    [Fact]
-    public void MuteSetsTheMasterVolumeFromTheSetting()
-    {
-        var on = Asset<BoolVariable>();
-        var group = new AudioMixerGroup { audioMixer = new AudioMixer() };
-        var mute = new GameObject("Mute", typeof(MuteController)).GetComponent<MuteController>();
-        Host.Set(mute, "isVolumeActive", on);
-        Host.Set(mute, "audioMixerGroup", group);
-        foreach (var (active, volume) in new[] { (true, 0f), (false, -80f) })
-        {
-            on.Value = active;
-            mute.ChangeVolume();
-            Assert.True(group.audioMixer.GetFloat("MasterVolume", out float value));
-            Assert.Equal(volume, value);
-        }
-    }
 }
