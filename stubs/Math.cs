@@ -61,8 +61,6 @@ namespace UnityEngine
             return new Quaternion(x * s, y * s, z * s, (float)Math.Cos(half));
         }
 
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => Slerp(a, b, t);
-
         /// <summary>Along the shorter arc, t clamped to 0..1.</summary>
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {

@@ -63,7 +63,6 @@ namespace UnityEngine
             }
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null ? !isPrefab : transform.parent.gameObject.activeInHierarchy);
         internal bool Doomed => pendingDestroy || (transform.parent != null && transform.parent.gameObject.Doomed);
