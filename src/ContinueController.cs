@@ -19,6 +19,7 @@ public class ContinueController : MonoBehaviour
 
     //Misc
     private bool alreadyContinued;
+    private bool gameOver;
 
     /// <summary>
     /// Only one continue is offered in this component's lifetime; any later FAIL goes straight to
@@ -60,6 +61,7 @@ public class ContinueController : MonoBehaviour
         // Set before dispatching, so a fail raised during the continue handlers already goes to
         // game over.
         alreadyContinued = true;
+        gameOver = false;
         Hide();
         // GameOverController listens for this tag to hide itself.
         Unibus.DispatchTag($"{Identifier}{ContinueController.Event.CONTINUE}");
@@ -74,6 +76,11 @@ public class ContinueController : MonoBehaviour
 
     private void DisplayGameOver()
     {
-        displayGameOver.Raise();
+        // A fail sends FAIL twice, but the round ends in one game over.
+        if (!gameOver)
+        {
+            gameOver = true;
+            displayGameOver.Raise();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnibusEvent;
 using UnityEngine;
 using UnityEngine.Analytics;
 
@@ -24,11 +25,14 @@ public class GameOverPlayerDataController : MonoBehaviour
     private IntVariable bestScore;
 
     /// <summary>
-    /// The flag is cleared at start so a previous round's record is not shown again.
+    /// The flag is cleared at start so a previous round's record is not shown again, and the
+    /// round's coins count from 0, each collected coin adding its value.
     /// </summary>
     void Start()
     {
         isNewBestScore.Value = false;
+        nbCoinsInGame.Value = 0;
+        this.BindUntilDisable(ShapeController.Identifier + ShapeController.Event.GET_COIN, (int value) => { nbCoinsInGame.Value += value; });
     }
 
     /// <summary>
@@ -45,7 +49,6 @@ public class GameOverPlayerDataController : MonoBehaviour
 
     private void SaveCoins()
     {
-        // Coins accumulate, so calling Save twice adds the round's coins twice.
         nbCoins.Value += nbCoinsInGame.Value;
     }
 

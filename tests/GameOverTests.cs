@@ -34,16 +34,48 @@ public class GameOverTests : SceneTest
             On(go, over, data.Save, g.Display, c.DisplayIfNewBestScore);
             On(go, changed, () => changes++);
         });
-        (isNew.Value, coins.Value, round.Value, best.Value, points.Value) = (true, 20, 30, oldBest, score);
+        (isNew.Value, best.Value, points.Value) = (true, oldBest, score);
         AnalyticsEvent.Sent.Clear();
         Host.Frame();
         over.Raise();
-        Assert.Equal((50, 1, true), (coins.Value, changes, box.activeSelf));
+        Assert.Equal((1, true), (changes, box.activeSelf));
         var (name, sent) = Assert.Single(AnalyticsEvent.Sent);
         Assert.Equal(("score", score), (name, sent["score"]));
     }
 
     (int, bool, bool, bool, bool) Shown => (best.Value, isNew.Value, bestObj.activeSelf, confetti.activeSelf, scoreObj.activeSelf);
+
+    [Fact]
+    public void TheRoundsCollectedCoinsAreAddedOnceAlsoAfterAContinue()
+    {
+        round.Value = 7;
+        int changes = 0;
+        var s = Play.Scene(Shape.CUBE, g =>
+        {
+            var go = new GameObject("Over", typeof(GameOverPlayerDataController));
+            Set(go.GetComponent<GameOverPlayerDataController>(), ("changedNbCoins", g.changedNbCoins), ("isNewBestScore", isNew),
+                ("nbCoins", g.nbCoins), ("nbCoinsInGame", round), ("scoreInGame", g.score), ("bestScore", g.bestScore));
+            On(go, g.displayGameOver, go.GetComponent<GameOverPlayerDataController>().Save);
+            On(go, g.changedNbCoins, () => changes++);
+        });
+        s.nbCoins.Value = 20;
+        void Collect(CoinController.CoinType type)
+        {
+            var coin = UnityEngine.Object.Instantiate(CoinKit.Prefab()).GetComponent<CoinController>();
+            coin.Init(type);
+            s.ShapeObject.SendMessage("OnTriggerEnter", coin.GetComponent<Collider>());
+        }
+        Collect(CoinController.CoinType.GOLD);
+        Collect(CoinController.CoinType.BRONZE);
+        s.PlayerController.Fail();
+        Host.Run(1f);
+        s.continueMenu.GetComponent<ContinueController>().ContinueAfterAd();
+        Host.Run(1f);
+        Collect(CoinController.CoinType.SILVER);
+        s.PlayerController.Fail();
+        Host.Run(1f);
+        Assert.Equal((26, 1), (s.nbCoins.Value, changes));
+    }
 
     [Fact]
     public void OnlyAStrictlyHigherScoreIsARecord()
