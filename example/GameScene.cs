@@ -108,7 +108,9 @@ public class GameScene
         obstaclesPrefab = Host.Prefab("Obstacles", typeof(ObstaclesController), typeof(SpawnedController), typeof(Rigidbody),
             typeof(ObstaclesThrowerController), typeof(ObstaclesWallFallController));
         var obstacles = obstaclesPrefab.GetComponent<ObstaclesController>();
-        obstacles.obstacleParent = obstaclesPrefab;
+        // Slot i faces lane i: the slots' parent stands one slot to the left of the row.
+        obstacles.obstacleParent = Host.Child(obstaclesPrefab.transform, "Slots");
+        obstacles.obstacleParent.transform.localPosition = new Vector3(-obstacles.radius, 0, 0);
         obstacles.metamorpherPrefab = metamorpherPrefab;
         obstacles.inverterPrefab = Obstacle("Inverter", ObstacleType.INVERTER);
         obstacles.wallLightSpeedPrefab = wallLightSpeedPrefab;
@@ -167,7 +169,10 @@ public class GameScene
     public GameObject ShapeObject => player.GetComponentInChildren<ShapeController>().gameObject;
 
     /// <summary>The lane nearest to the player.</summary>
-    public int Lane => Enumerable.Range(0, lanes.Length).OrderBy(i => Math.Abs(lanes[i].position.x - player.transform.position.x)).First();
+    public int Lane => LaneOf(player.transform);
+
+    /// <summary>The lane nearest to the object; a wide obstacle's centre is nearest to a lane it covers.</summary>
+    public int LaneOf(Transform transform) => Enumerable.Range(0, lanes.Length).OrderBy(i => Math.Abs(lanes[i].position.x - transform.position.x)).First();
 
     /// <summary>Delivers a trigger contact with the obstacle to the player's shape, as physics would.</summary>
     public void Touch(ObstacleController obstacle) => ShapeObject.SendMessage("OnTriggerEnter", obstacle.GetComponent<Collider>());

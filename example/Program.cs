@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays Unity's part for about ten seconds of the game: a tap to the right, a metamorpher touched,
-/// then a wall of another shape touched, until the continue menu shows.
+/// then a wall of another shape touched, each in the player's lane, until the continue menu shows.
 /// </summary>
 public static class Program
 {
@@ -22,18 +22,15 @@ public static class Program
         Print("start");
 
         Run(1f);
-        Host.Press(900, 960);
-        Host.Frame();
-        Host.Release(900, 960);
-        Run(0.5f);
+        Tap(900);
         Print("tapped right");
 
-        ObstacleController metamorpher = WaitFor(o => o.type == ObstacleType.METAMORPHER);
+        ObstacleController metamorpher = Reach(o => o.type == ObstacleType.METAMORPHER);
         scene.Touch(metamorpher);
         Run(0.5f);
         Print("touched a metamorpher");
 
-        ObstacleController wall = WaitFor(o => o.type == ObstacleType.WALL && o.GetComponent<WallController>().shape != scene.PlayerController.CurrentShape);
+        ObstacleController wall = Reach(o => o.type == ObstacleType.WALL && o.GetComponent<WallController>().shape != scene.PlayerController.CurrentShape);
         scene.Touch(wall);
         Print($"touched a {wall.GetComponent<WallController>().shape} wall");
         while (!scene.continueMenu.GetComponentInChildren<Transform>().GetChild(0).gameObject.activeSelf)
@@ -49,13 +46,28 @@ public static class Program
         time += seconds;
     }
 
-    /// <summary>Runs until a row holds an obstacle that fits, then lets the row reach the player.</summary>
-    private static ObstacleController WaitFor(Func<ObstacleController, bool> fits)
+    private static void Tap(float x)
+    {
+        Host.Press(x, 960);
+        Host.Frame();
+        Host.Release(x, 960);
+        Run(0.5f);
+    }
+
+    /// <summary>
+    /// Runs until a row holds an obstacle that fits, taps to its lane, then lets the row reach the
+    /// player: the one obstacle physics would deliver a contact from.
+    /// </summary>
+    private static ObstacleController Reach(Func<ObstacleController, bool> fits)
     {
         ObstacleController found;
         while ((found = scene.spawner.GetComponentsInChildren<ObstacleController>().LastOrDefault(fits)) == null)
         {
             Run(Host.FrameLength);
+        }
+        while (scene.Lane != scene.LaneOf(found.transform))
+        {
+            Tap(scene.Lane < scene.LaneOf(found.transform) ? 900 : 100);
         }
         Run(0.5f);
         return found;
