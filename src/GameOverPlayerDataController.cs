@@ -17,6 +17,8 @@ public class GameOverPlayerDataController : MonoBehaviour
     private IntVariable nbCoins;
     [SerializeField]
     private IntVariable nbCoinsInGame;
+    // The round's coins that a game over has already added to nbCoins.
+    private int savedCoinsInGame;
 
     [Header("Score")]
     [SerializeField]
@@ -49,7 +51,8 @@ public class GameOverPlayerDataController : MonoBehaviour
 
     private void SaveCoins()
     {
-        nbCoins.Value += nbCoinsInGame.Value;
+        nbCoins.Value += nbCoinsInGame.Value - savedCoinsInGame;
+        savedCoinsInGame = nbCoinsInGame.Value;
     }
 
     private void SaveScore()

@@ -50,12 +50,16 @@ public class GameOverTests : SceneTest
     {
         round.Value = 7;
         int changes = 0;
+        GameObject over = null;
         var s = Play.Scene(Shape.CUBE, g =>
         {
-            var go = new GameObject("Over", typeof(GameOverPlayerDataController));
+            var go = over = new GameObject("Over", typeof(GameOverPlayerDataController), typeof(GameOverButtonAdController));
+            var adDone = Asset<GameEvent>();
             Set(go.GetComponent<GameOverPlayerDataController>(), ("changedNbCoins", g.changedNbCoins), ("isNewBestScore", isNew),
                 ("nbCoins", g.nbCoins), ("nbCoinsInGame", round), ("scoreInGame", g.score), ("bestScore", g.bestScore));
+            Set(go.GetComponent<GameOverButtonAdController>(), ("continueAfterAd", adDone));
             On(go, g.displayGameOver, go.GetComponent<GameOverPlayerDataController>().Save);
+            On(go, adDone, g.continueMenu.GetComponent<ContinueController>().ContinueAfterAd);
             On(go, g.changedNbCoins, () => changes++);
         });
         s.nbCoins.Value = 20;
@@ -75,6 +79,12 @@ public class GameOverTests : SceneTest
         s.PlayerController.Fail();
         Host.Run(1f);
         Assert.Equal((26, 1), (s.nbCoins.Value, changes));
+        over.GetComponent<GameOverButtonAdController>().OnAdFinished();
+        Host.Run(1f);
+        Collect(CoinController.CoinType.GOLD);
+        s.PlayerController.Fail();
+        Host.Run(1f);
+        Assert.Equal((29, 2), (s.nbCoins.Value, changes));
     }
 
     [Fact]
