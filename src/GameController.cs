@@ -181,14 +181,14 @@ public class GameController : MonoBehaviour
 
     private void ContinueGame()
     {
-        // Waits 0.5 s, then ramps from level 1 back to the saved level over about 2 s.
+        // Waits 0.5 s, then ramps from level 1 back to the saved level, at least 1, over about 2 s.
         Timer timer = gameObject.AddComponent<Timer>();
         timer.Init(() =>
         {
             Level = 1;
             DispatchLevel();
             gameOver = false;
-            ChangeUntil(levelBefore, 2f, false, () => 
+            ChangeUntil(levelBefore < 1 ? 1 : levelBefore, 2f, false, () => 
                 {
                     StopCurrentTimer();
                     CreateBasicTimer();

@@ -19,10 +19,12 @@ public class GameOverScoreContainerController : MonoBehaviour
         if (isNewBestScore.Value)
         {
             bestScoreObject.SetActive(true);
+            scoreObject.SetActive(false);
         }
         else
         {
             scoreObject.SetActive(true);
+            bestScoreObject.SetActive(false);
         }
     }
 }

@@ -92,8 +92,7 @@ public class GameScoreController : MonoBehaviour
         scoreInGame.Value ++;
         DispatchScore();
         HandleGaps();
-        // Chains the next tick. Resume calls Begin directly, so a continue arriving while a
-        // coroutine is still waiting starts a second chain alongside it.
+        // Chains the next tick. Stop ends a waiting tick, so Resume starts the only chain.
         Begin();
     }
 
@@ -109,6 +108,7 @@ public class GameScoreController : MonoBehaviour
     private void Stop()
     {
         running = false;
+        StopAllCoroutines();
     }
 
     private void Resume()

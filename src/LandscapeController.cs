@@ -24,6 +24,10 @@ public class LandscapeController : MonoBehaviour
         // The count is set before any Stop call, because an element may report done at once inside
         // Stop.
         nbElementsToStop = landscapeElements.Length;
+        if (nbElementsToStop == 0)
+        {
+            Over();
+        }
 
         foreach (var landscapeElement in landscapeElements)
         {
@@ -41,7 +45,6 @@ public class LandscapeController : MonoBehaviour
             nbElementsToStop--;
             if (nbElementsToStop == 0)
             {
-                // With no elements the count starts at zero and Over never fires from here.
                 Over();
             }
         }

@@ -25,7 +25,10 @@ public class PlayerPreferencesBool : MonoBehaviour
     {
         // Raising the trigger at start saves the loaded value, so the key exists after the first
         // run.
-        trigger.Raise();
+        if (trigger != null)
+        {
+            trigger.Raise();
+        }
     }
 
     private void AddListenerTrigger()

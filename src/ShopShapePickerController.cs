@@ -11,7 +11,7 @@ public class ShopShapePickerController : MonoBehaviour {
 		shopSkinPickersController = GetComponentInChildren<ShopSkinPickersController>();
 	}
 
-	private void OnEnable() {
+	private void Start() {
 		for (int i = 0; i < shapesToPick.Length; i++) {
 			// Copy the loop index so each listener captures its own value, not the final one.
 			int localI = i;

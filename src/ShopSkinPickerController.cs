@@ -25,12 +25,12 @@ public class ShopSkinPickerController : MonoBehaviour {
 	/// </summary>
 	private void Start() {
 		ChangeIndex(0);
+		carouselView.AddListenerChangedIndex(ChangeIndex);
 		Init();
 	}
 
 	public void Init() {
 		UpdateSkinsLockness();
-		carouselView.AddListenerChangedIndex(ChangeIndex);
 		InvokeChangedSkin();
 	}
 

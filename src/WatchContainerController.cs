@@ -50,14 +50,14 @@ public class WatchContainerController : MonoBehaviour
         ));
 
         // The timeout uses scaled time, unlike the countdown. It keeps running after the check
-        // ends and then finds the handle null.
-        StartCoroutine(CancelAfterSeconds(7));
+        // ends and then finds the handle null or another check's.
+        StartCoroutine(CancelAfterSeconds(7, currentChecker));
     }
 
-    private IEnumerator CancelAfterSeconds(int nbSeconds)
+    private IEnumerator CancelAfterSeconds(int nbSeconds, Coroutine checker)
     {
         yield return new WaitForSeconds(nbSeconds);
-        if (currentChecker != null)
+        if (currentChecker != null && currentChecker == checker)
         {
             CancelChecker();
             loadingContainer.SetActive(false);

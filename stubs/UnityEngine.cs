@@ -181,6 +181,8 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine coroutine) => Engine.coroutines.Remove(coroutine);
+
+        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(coroutine => coroutine.owner == (object)this);
     }
 
     public class Transform : Component

@@ -90,6 +90,7 @@ public class ContinueTests : SceneTest
         Host.Frame();
         Host.SetConnected(true);
         Assert.Equal((true, false, true), (noNet.activeSelf, loading.activeSelf, Shown));
+        Host.Run(7 - 2 * Host.FrameLength);
         watch.OnWatch();
         Host.Frame();
         Assert.False(Shown || loading.activeSelf || Failed);

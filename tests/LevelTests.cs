@@ -98,6 +98,16 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
+    public void ContinueAfterAFailAtLevelZeroStartsAgainFromOne()
+    {
+        Game(1);
+        Unibus.DispatchTag(Fail);
+        Unibus.DispatchTag(Continue);
+        Host.Run(7);
+        Assert.Equal(new[] { 0, 1, 2, 3 }, levels);
+    }
+
+    [Fact]
     public void FailDuringSphereContinuesToTheLevelBeforeItPlusGained()
     {
         Game(9);

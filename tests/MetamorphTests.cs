@@ -36,7 +36,7 @@ public class MetamorphTests : SceneTest
             background.landscapeByShape = new List<ShapeDefinition>
             {
                 new ShapeDefinition { shape = Shape.CUBE, prefab = cube },
-                new ShapeDefinition { shape = Shape.SPHERE, prefab = Landscape("Sphere land") },
+                new ShapeDefinition { shape = Shape.SPHERE, prefab = Host.Prefab("Sphere land", typeof(LandscapeController)) },
             };
             var land = UnityEngine.Object.Instantiate(cube);
             land.transform.SetParent(background.transform);

@@ -81,5 +81,10 @@ public class ProgressTests : SceneTest
         Assert.Equal((false, true, false), (music.Value, tutorial.Value, flag.Value));
         tm.Raise();
         Assert.True(music.Value);
+
+        flag.Value = true;
+        Host.Load(() => Set(new GameObject("No trigger", typeof(PlayerPreferencesBool)).GetComponent<PlayerPreferencesBool>(), ("data", flag), ("key", "b")));
+        Host.Frame();
+        Assert.False(flag.Value);
     }
 }

@@ -94,6 +94,10 @@ public class ShopTests : SceneTest
         Pick(1);
         panel.Exit();
         Assert.False(box.activeSelf);
+        panel.Open();
+        Host.Run(0.5f);
+        picks[0].Pick();
+        Assert.Single(visual.GetComponentsInChildren<MoveUIByLerp>());
     }
 
     [Fact]
