@@ -20,7 +20,7 @@ public class ObstaclesThrowerController : MonoBehaviour
             // must not add a thrower to it.
             spawnedController.AddListenerDestroyed(() => { isBeingDestroyed = true; });
         }
-        this.BindUntilDisable(ContinueController.Identifier + ContinueController.Event.CONTINUE, (int param1) => { Throw(); });
+        this.BindUntilDisable(ContinueController.Identifier + ContinueController.Event.CONTINUE, (int _) => { Throw(); });
     }
 
     public void Throw()

@@ -39,16 +39,16 @@ public class PlayerMoveController : MonoBehaviour
         }
 
         this.BindUntilDisable(PlayerController.Identifier + PlayerController.Event.FAIL,
-            (int param1) => { Stop(); });
+            (int _) => { Stop(); });
         this.BindUntilDisable(ContinueController.Identifier + ContinueController.Event.CONTINUE,
-            (int param1) => { Resume(); });
+            (int _) => { Resume(); });
 
         this.BindUntilDisable(TapController.Identifier + TapController.Event.TAP,
             (TapController.TapDirection tapDirection) => { PlayerTapped(tapDirection); });
         this.BindUntilDisable(InputController.Identifier + InputController.Event.SWIPE_LEFT,
-            (int param1) => { Move(false); });
+            (int _) => { Move(false); });
         this.BindUntilDisable(InputController.Identifier + InputController.Event.SWIPE_RIGHT,
-            (int param1) => { Move(true); });
+            (int _) => { Move(true); });
     }
 
     private void Stop()

@@ -21,7 +21,7 @@ public class PlayerSpeedController : MonoBehaviour
         this.BindUntilDisable(GameController.Identifier + GameController.Event.CHANGE_LEVEL,
             (int level) => { this.level = level; UpdateSpeed(); });
         this.BindUntilDisable(PlayerController.Identifier + PlayerController.Event.FAIL,
-            (int level) => { this.level = 0; });
+            (int _) => { this.level = 0; });
     }
 
     public void UpdateSpeed()

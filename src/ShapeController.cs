@@ -83,7 +83,7 @@ public abstract class ShapeController : MonoBehaviour
         Init();
         FirstApplySkin();
 
-        this.BindUntilDisable(UIClickableUltimateIconController.Identifier + UIClickableUltimateIconController.Event.DO_ULTIMATE, (int param1) =>
+        this.BindUntilDisable(UIClickableUltimateIconController.Identifier + UIClickableUltimateIconController.Event.DO_ULTIMATE, (int _) =>
         {
             if (isBeingDestroyed)
             {
@@ -93,7 +93,7 @@ public abstract class ShapeController : MonoBehaviour
             Ultimate();
         });
         this.BindUntilDisable(ContinueController.Identifier + ContinueController.Event.CONTINUE,
-            (int param1) => { Resume(); });
+            (int _) => { Resume(); });
     }
 
     private void Resume()

@@ -8,6 +8,6 @@ public class SoundFXCoinController : SoundFX
 {
     protected override void Init()
     {
-        this.BindUntilDisable(ShapeController.Identifier + ShapeController.Event.GET_COIN, (int param1) => { PlaySound(Sound.GET_COIN); });
+        this.BindUntilDisable(ShapeController.Identifier + ShapeController.Event.GET_COIN, (int _) => { PlaySound(Sound.GET_COIN); });
     }
 }

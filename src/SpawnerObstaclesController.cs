@@ -18,7 +18,7 @@ public class SpawnerObstaclesController : SpawnerSubscriber
         // Inversion state is a toggle, so each INVERT event flips it; two inverts cancel out.
         isInverted = false;
 
-        this.BindUntilDisable(ObstacleController.Identifier + ObstacleController.Event.INVERT, (int param1) => { Invert(); });
+        this.BindUntilDisable(ObstacleController.Identifier + ObstacleController.Event.INVERT, (int _) => { Invert(); });
         this.BindUntilDisable(PlayerController.Identifier + PlayerController.Event.METAMORPH, (Shape shape) => { ChangePlayerShape(shape); });
         // The ultimate flag follows the shape's DO_ULTIMATE and END_ULTIMATE events, so obstacles
         // spawned during an ultimate are told about it.
