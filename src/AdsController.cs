@@ -30,8 +30,7 @@ public class AdsController : MonoBehaviour
             yield return null;
         }
 
-        ShowAdPlacementContent ad = null;
-        ad = Monetization.GetPlacementContent(placementId) as ShowAdPlacementContent;
+        ShowAdPlacementContent ad = Monetization.GetPlacementContent(placementId) as ShowAdPlacementContent;
 
         // Content of any other type is skipped without being shown.
         if (ad != null)

@@ -106,7 +106,7 @@ public class GameController : MonoBehaviour
                     StopCurrentTimer();
                     // Gains two levels per full beatTime. Example: 7 s gives (7 / 3) * 2 = 4
                     // levels.
-                    levelBefore = levelBefore + (int)(ultimateTime / (beatTime)) * 2;
+                    levelBefore = levelBefore + (int)(ultimateTime / beatTime) * 2;
                     levelBefore = levelBefore > 40 ? 40 : levelBefore;
                     if (gameOver)
                     {

@@ -207,7 +207,7 @@ public class ObstaclesController : MonoBehaviour
             else
             {
                 // Size is at most the slots left: 3 at i=0, 1 at i=2.
-                int maxSize = (maxObstaclesAmount - i);
+                int maxSize = maxObstaclesAmount - i;
                 int size = 0;
                 do
                 {
@@ -256,7 +256,7 @@ public class ObstaclesController : MonoBehaviour
 
     private void InstantiateObstacle(GameObject prefab, int i, int size = 1)
     {
-        var instance = Instantiate(prefab, new Vector3(0f, 0.0f, 0), Quaternion.identity);
+        var instance = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         instance.transform.SetParent(obstacleParent.transform, false);
         // Centres a wide obstacle over its slots: a double at i=0 sits at radius/2 and is scaled 2
         // wide.
@@ -267,8 +267,7 @@ public class ObstaclesController : MonoBehaviour
 
     private GameObject GetExitPrefab(out ObstacleType? obstacleType, out Shape? wallShape)
     {
-        int number = exitRG.Get();
-        switch (number)
+        switch (exitRG.Get())
         {
             case 0:
                 obstacleType = null;
